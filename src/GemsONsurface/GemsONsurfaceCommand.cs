@@ -185,15 +185,18 @@ namespace BelreTor
             // get attributes of the oblect
 
             Circle circle_base;
-            curve_base.TryGetCircle(out circle_base, tol);
+            if (!curve_base.TryGetCircle(out circle_base, tol))
+              continue;
 
             SizeGem = circle_base.Diameter;
-            doc.Objects.Delete(obj_base, true);
-            doc.Views.Redraw();
 
             // get the new point
 
-            pt.Get();
+            if (pt.Get() != GetResult.Point)
+              break;
+
+            doc.Objects.Delete(obj_base, true);
+            doc.Views.Redraw();
 
             Point3d p_0 = pt.Point();
 
@@ -247,9 +250,8 @@ namespace BelreTor
             // get attributes of the oblect
 
             Circle circle_base;
-            curve_base.TryGetCircle(out circle_base, tol);
-
-            SizeGem = circle_base.Diameter;
+            if (curve_base.TryGetCircle(out circle_base, tol))
+              SizeGem = circle_base.Diameter;
             doc.Objects.Delete(obj_base, true);
             doc.Views.Redraw();
 

@@ -106,7 +106,6 @@ namespace Rhino.DocObjects.Tables
 
   public class ViewTable
   {
-    // Each circle is written as it is drawn.
     public void Redraw()
     {
     }

@@ -53,6 +53,7 @@ namespace GemsONsurface.Tests
     {
       var (_, doc, _) = Run("0,0,20", "SizeGem=3", "0,0,20", "Move=On", "0,0,10", "20,0,0", "", "");
       Assert.Equal(new[] { "at 10,0,0, diameter 3, normal 1,0,0" }, GroupedCircles(doc));
+      Assert.Equal(new[] { "at 0,0,10, diameter 1, normal 0,0,1" }, GroupedCircles(Run("0,0,20", "0,0,20", "Move=On", "0,0,10", "").doc));
     }
 
     [Fact]
