@@ -44,9 +44,7 @@ namespace BelreTor
     // draw cicle of the underlaying geo
     void RefCircleDraw(object sender, GetPointDrawEventArgs e) {
 
-      var Refob = e.Source.Tag;
-
-      if (Refob is RhinoObject) 
+      if (e.Source.Tag is RhinoObject) 
       {
 
         // set up a cirvle for the surface that is being used.
@@ -62,13 +60,7 @@ namespace BelreTor
 
         Vector3d adaptivePlaneNormal = surface.NormalAt(u, v); // retrives normal of closest point
 
-        double vx = adaptivePlaneNormal.X;
-        double vy = adaptivePlaneNormal.Y;
-        double vz = adaptivePlaneNormal.Z;
-
-        Vector3d adaptivePlaneNorm = new Vector3d(vx , vy, vz); // setup vector3d
-
-        Plane adaptivePlaneB = new Plane(p_0, adaptivePlaneNorm); // plane intilexed to the origiinal surface
+        Plane adaptivePlaneB = new Plane(p_0, adaptivePlaneNormal); // plane intilexed to the origiinal surface
 
         Circle refCircle = new Circle(adaptivePlaneB, p_0, 
           SizeGem/2);
@@ -206,13 +198,7 @@ namespace BelreTor
 
             Vector3d adaptivePlaneNormal = surface.NormalAt(u, v);
 
-            double vx = adaptivePlaneNormal.X;
-            double vy = adaptivePlaneNormal.Y;
-            double vz = adaptivePlaneNormal.Z;
-
-            Vector3d adaptivePlaneNorm = new Vector3d(vx, vy, vz);
-
-            Plane adaptivePlaneB = new Plane(p_0, adaptivePlaneNorm);
+            Plane adaptivePlaneB = new Plane(p_0, adaptivePlaneNormal);
 
             Circle adaptivecircle = new Circle(adaptivePlaneB, p_0, SizeGem / 2);
             Guid id_c = doc.Objects.AddCircle(adaptivecircle);
@@ -272,13 +258,7 @@ namespace BelreTor
 
           Vector3d adaptivePlaneNormal = surface.NormalAt(u, v);
 
-          double vx = adaptivePlaneNormal.X;
-          double vy = adaptivePlaneNormal.Y;
-          double vz = adaptivePlaneNormal.Z;
-
-          Vector3d adaptivePlaneNorm = new Vector3d(vx, vy, vz);
-
-          Plane adaptivePlaneB = new Plane(p_0, adaptivePlaneNorm);
+          Plane adaptivePlaneB = new Plane(p_0, adaptivePlaneNormal);
 
           Circle adaptivecircle = new Circle(adaptivePlaneB, p_0, SizeGem / 2);
           Guid id_c = doc.Objects.AddCircle(adaptivecircle);
