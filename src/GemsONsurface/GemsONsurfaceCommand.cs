@@ -23,7 +23,7 @@ namespace BelreTor
     }
     double SizeGem = 1.0;
     double Distance = 0.10;
-    bool optionBool = false;
+    bool deleteBool = false;
     bool moveBool = false;
     
     ///<summary>The only instance of the GemsONsurfaceCommand command.</summary>
@@ -122,15 +122,15 @@ namespace BelreTor
         pt.SetCommandPrompt("Please select insert point(s) on surface.");
         pt.Constrain(surface, false);
 
-        var width = new OptionDouble(SizeGem);
-        var height = new OptionDouble(Distance);
+        var sizeGemOption = new OptionDouble(SizeGem);
+        var distanceOption = new OptionDouble(Distance);
         var delete_opts = new OptionToggle(false, "Off", "On");
 
 
         var moveOn = new OptionToggle(false, "Off", "On");
 
-        pt.AddOptionDouble("SizeGem" , ref width);
-        pt.AddOptionDouble("Distance", ref height);
+        pt.AddOptionDouble("SizeGem" , ref sizeGemOption);
+        pt.AddOptionDouble("Distance", ref distanceOption);
         pt.AddOptionToggle("Delete", ref delete_opts);
         pt.AddOptionToggle("Move", ref moveOn );
 
@@ -147,9 +147,9 @@ namespace BelreTor
           break;
 
         // retrive the Size values
-        SizeGem = width.CurrentValue;
-        Distance = height.CurrentValue;
-        optionBool = delete_opts.CurrentValue;
+        SizeGem = sizeGemOption.CurrentValue;
+        Distance = distanceOption.CurrentValue;
+        deleteBool = delete_opts.CurrentValue;
         moveBool = moveOn.CurrentValue;
 
         if (moveBool)
@@ -211,7 +211,7 @@ namespace BelreTor
           moveBool = false;
         }
 
-        if (optionBool)
+        if (deleteBool)
         {
           while (true)
           {
@@ -245,7 +245,7 @@ namespace BelreTor
 
           }
 
-          optionBool = false;
+          deleteBool = false;
         }
 
         if (res == GetResult.Point)
